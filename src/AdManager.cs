@@ -20,6 +20,16 @@ public class AdManager : MonoBehaviour
         DontDestroyOnLoad (gameObject);
 
         loadInterstitialAdd ();
+
+        rewardBasedVideoAd = RewardBasedVideoAd.Instance;
+        rewardBasedVideoAd.OnAdLoaded += HandleRewardBasedVideoLoaded;
+        rewardBasedVideoAd.OnAdFailedToLoad += HandleRewardBasedVideoFailedToLoad;
+        rewardBasedVideoAd.OnAdOpening += HandleRewardBasedVideoOpened;
+        rewardBasedVideoAd.OnAdStarted += HandleRewardBasedVideoStarted;
+        rewardBasedVideoAd.OnAdRewarded += HandleRewardBasedVideoRewarded;
+        rewardBasedVideoAd.OnAdClosed += HandleRewardBasedVideoClosed;
+        rewardBasedVideoAd.OnAdLeavingApplication += HandleRewardBasedVideoLeftApplication;
+        loadRewardBasedAd ();
     }
 
 	public void setGameManager(GameManager gameManager) {
@@ -94,8 +104,6 @@ public class AdManager : MonoBehaviour
 
 		//Checks if ad is loaded if yes then shows, if not nothing happens
 		if (rewardBasedVideoAd.IsLoaded ()) {
-			// rewardBasedVideoAd is never assigned here, so this and the other reward methods need
-			// it set from elsewhere before they are called.
 			rewardBasedVideoAd.Show ();
 		}
 	}
