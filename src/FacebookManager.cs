@@ -28,7 +28,6 @@ public class FacebookManager : MonoBehaviour {
 	//Method to share the game to players on facebook
 	public void Share() {
 
-        // OnShare is never passed here, so share results are not logged.
         FB.FeedShare(
             string.Empty,
             new Uri("https://www.market-rush.example/"),
@@ -37,7 +36,7 @@ public class FacebookManager : MonoBehaviour {
             string.Empty, // action link, the link on success page
             null, // media source
             "http://www.game-studio.example/img/High_res_icon.png", // media
-            null);
+            OnShare);
 	}
 
 	private void OnShare(IShareResult result) {
