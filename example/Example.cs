@@ -207,6 +207,7 @@ public static class Example
         Box(game.extraLife, 1, 1, true);
         game.extraLife.AddComponent<Rigidbody2D>().gravityScale = 0;
         game.extraLife.AddComponent<PhysicsObject>();
+        game.extraLife.AddComponent<TouchDetector>();
         Engine.MakePrefab(game.extraLife);
 
         var shelves = Place(new GameObject("ShelfGenerator"), 0, 0, 2).AddComponent<ShelfGenerator>();

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Has no behaviour; both handlers are empty.
+/// Lets the player take the extra life: a tap on it gives a bonus life and removes it.
 /// </summary>
 public class TouchDetector : MonoBehaviour
 {
@@ -13,5 +13,11 @@ public class TouchDetector : MonoBehaviour
     void Update()
     {
         
+    }
+
+    void OnMouseDown()
+    {
+        GameObject.Find("Canvas").GetComponent<GameManager>().getBonusLife();
+        Destroy(gameObject);
     }
 }
