@@ -20,6 +20,7 @@ public class MainMenuScript : MonoBehaviour
     public void init() 
     {
         ScoreTracker.Lives = 1;
+        GooglePlayGames.PlayGamesPlatform.Activate();
 
         adManager = GameObject.Find("AdManager").GetComponent<AdManager>();
         adManager.createBannerAd();
