@@ -62,7 +62,7 @@ namespace UnityEngine
             foreach (var b in Behaviours().Where(b => b.started)) Call(b, "Update");
             foreach (var r in routines.ToList())
                 if (r.owner == null) routines.Remove(r);
-                else if (r.frame < frameCount && Time.unscaledTime >= r.wakeAt)
+                else if (r.frame < frameCount && Time.unscaledTime > r.wakeAt - FrameTime / 2)
                 {
                     routines.Remove(r);
                     Resume(r.owner, r.routine);
@@ -284,16 +284,15 @@ namespace UnityEngine
             foreach (var body in Object.FindObjectsOfType<Rigidbody2D>())
             {
                 body.velocity += gravity * body.gravityScale * dt;
-                float bottom = body.GetComponent<Collider2D>()?.Bottom ?? 0;
-                body.position += body.velocity * dt;
                 var box = body.GetComponent<Collider2D>();
+                float bottom = box?.Bottom ?? 0;
+                body.position += body.velocity * dt;
                 if (box == null || box.isTrigger || body.velocity.y >= 0) continue;
                 foreach (var ground in colliders.Where(c => !c.isTrigger && c.attachedRigidbody != body))
                     if (box.Across(ground) && bottom >= ground.Top - 0.01f && box.Bottom <= ground.Top)
                     {
-                        body.velocity = new Vector2(body.velocity.x, 0);
-                        var carrier = ground.attachedRigidbody?.velocity.x ?? 0;
-                        body.position += new Vector2(carrier * dt, ground.Top - box.Bottom);
+                        body.velocity = new Vector2(ground.attachedRigidbody?.velocity.x ?? 0, 0);
+                        body.position += new Vector2(0, ground.Top - box.Bottom);
                         break;
                     }
             }
