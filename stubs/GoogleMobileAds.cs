@@ -40,58 +40,52 @@ namespace GoogleMobileAds.Api
         public void Destroy() => Console.WriteLine("Banner " + adUnitId + " destroyed");
     }
 
-    public class InterstitialAd
+    public abstract class FullScreenAd
     {
         bool loaded;
         public event EventHandler<EventArgs> OnAdLoaded, OnAdOpening, OnAdClosed, OnAdLeavingApplication;
         public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
 
-        public InterstitialAd(string adUnitId) { }
-
         public bool IsLoaded() => loaded;
 
-        public void LoadAd(AdRequest request)
+        protected void Load()
         {
             loaded = true;
             OnAdLoaded?.Invoke(this, EventArgs.Empty);
         }
 
         // The ad is used up until it is loaded again.
-        public void Show()
+        protected void Play(Action whilePlaying)
         {
             if (!loaded) return;
             loaded = false;
             OnAdOpening?.Invoke(this, EventArgs.Empty);
+            whilePlaying();
             OnAdClosed?.Invoke(this, EventArgs.Empty);
         }
     }
 
-    public class RewardBasedVideoAd
+    public class InterstitialAd : FullScreenAd
+    {
+        public InterstitialAd(string adUnitId) { }
+        public void LoadAd(AdRequest request) => Load();
+        public void Show() => Play(() => { });
+    }
+
+    public class RewardBasedVideoAd : FullScreenAd
     {
         internal static RewardBasedVideoAd instance;
-        bool loaded;
-        public event EventHandler<EventArgs> OnAdLoaded, OnAdOpening, OnAdStarted, OnAdClosed, OnAdLeavingApplication;
-        public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
+        public event EventHandler<EventArgs> OnAdStarted;
         public event EventHandler<Reward> OnAdRewarded;
 
         public static RewardBasedVideoAd Instance => instance ??= new RewardBasedVideoAd();
 
-        public bool IsLoaded() => loaded;
+        public void LoadAd(AdRequest request, string adUnitId) => Load();
 
-        public void LoadAd(AdRequest request, string adUnitId)
+        public void Show() => Play(() =>
         {
-            loaded = true;
-            OnAdLoaded?.Invoke(this, EventArgs.Empty);
-        }
-
-        public void Show()
-        {
-            if (!loaded) return;
-            loaded = false;
-            OnAdOpening?.Invoke(this, EventArgs.Empty);
             OnAdStarted?.Invoke(this, EventArgs.Empty);
             OnAdRewarded?.Invoke(this, new Reward { Type = "life", Amount = 1 });
-            OnAdClosed?.Invoke(this, EventArgs.Empty);
-        }
+        });
     }
 }
