@@ -170,7 +170,11 @@ public class GameTests
         Assert.DoesNotContain("ExtraLife", screen);
         screen = Run("click Continue");
         Assert.Contains("texts: Score 1, Lives 1", screen);
-        Assert.Contains("TapToStart", screen);
+        Run("click TapToStart");
+        WaitForGameOver();
+        screen = Run("wait 1");
+        Assert.Contains("LivesNumber 0", screen);
+        Assert.DoesNotContain("ExtraLife", screen);
     }
 
     [Fact]
