@@ -81,7 +81,7 @@ public static class Example
 
     public static void Wait(float seconds)
     {
-        for (int i = 0; i < seconds * 60; i++) Engine.Frame();
+        for (int i = 0; i < Math.Round(seconds / Engine.FrameTime); i++) Engine.Frame();
     }
 
     // What the screen shows: the scene, the texts, the buttons and, in the game, where the cart and
@@ -100,10 +100,10 @@ public static class Example
         var cart = GameObject.Find("Cart");
         if (camera != null && cart != null)
         {
-            string Point(Vector3 p) => Math.Round(camera.WorldToScreenPoint(p).x) + " " + Math.Round(camera.WorldToScreenPoint(p).y);
-            lines.Add("cart: " + Point(cart.transform.position));
-            var stands = Object.FindObjectsOfType<DraggableShelfScript>().Select(s => s.transform.position)
-                .Where(p => Math.Abs(camera.WorldToScreenPoint(p).x - UnityEngine.Screen.width / 2) <= UnityEngine.Screen.width / 2);
+            string Point(Vector3 p) => Math.Round(p.x) + " " + Math.Round(p.y);
+            lines.Add("cart: " + Point(camera.WorldToScreenPoint(cart.transform.position)));
+            var stands = Object.FindObjectsOfType<DraggableShelfScript>().Select(s => camera.WorldToScreenPoint(s.transform.position))
+                .Where(p => p.x >= 0 && p.x <= UnityEngine.Screen.width);
             lines.Add("stands: " + string.Join(", ", stands.Select(Point)));
         }
         return string.Join(Environment.NewLine, lines);

@@ -190,8 +190,11 @@ namespace UnityEngine
                 pressed = hit?.gameObject;
                 Send(pressed, "OnMouseDown");
             }
-            if (releasePending && pressed != null) Send(pressed, "OnMouseUp");
-            if (releasePending) pressed = null;
+            if (releasePending)
+            {
+                Send(pressed, "OnMouseUp");
+                pressed = null;
+            }
             pressPending = releasePending = false;
         }
 
@@ -297,11 +300,15 @@ namespace UnityEngine
                     }
             }
             foreach (var c in colliders)
-                foreach (var trigger in colliders.Where(t => t.isTrigger && t != c && c.attachedRigidbody != null && t.attachedRigidbody != c.attachedRigidbody))
+            {
+                var body = c.attachedRigidbody;
+                if (body == null) continue;
+                foreach (var trigger in colliders.Where(t => t.isTrigger && t != c && t.attachedRigidbody != body))
                 {
                     if (!c.Overlaps(trigger)) overlaps.Remove((c, trigger));
                     else if (overlaps.Add((c, trigger))) Engine.Send(trigger.gameObject, "OnTriggerEnter2D", c);
                 }
+            }
         }
     }
 

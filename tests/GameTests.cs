@@ -41,7 +41,8 @@ public class GameTests
         ShelfProductGenerationCounter stand;
         while ((stand = Object.FindObjectsOfType<ShelfProductGenerationCounter>().Where(s => !s.generatedProduct && OnScreen(s).x > 300 && OnScreen(s).x < 780)
             .OrderBy(s => s.transform.position.x).FirstOrDefault()) == null) Engine.Frame();
-        Example.Drag(OnScreen(stand).x - 4, OnScreen(stand).y + dy, OnScreen(GameObject.Find("Cart").transform).x + dx, y);
+        var from = OnScreen(stand);
+        Example.Drag(from.x - 4, from.y + dy, OnScreen(GameObject.Find("Cart").transform).x + dx, y);
         return stand;
     }
 
