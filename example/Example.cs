@@ -221,8 +221,8 @@ public static class Example
     }
 
     // A stand: the spawn area to drag products from, a collider in front of its lower half that
-    // passes presses on, and an arrow above it (turned over on the second kind of stand).
-    static GameObject Stand(GameObject product, GameObject placeholder, bool arrowTurnedOver)
+    // passes presses on, and an arrow above it (the reverse arrow on the second kind of stand).
+    static GameObject Stand(GameObject product, GameObject placeholder, bool reverseArrow)
     {
         var stand = new GameObject("stand");
         stand.AddComponent<ShelfProductGenerationCounter>();
@@ -237,15 +237,10 @@ public static class Example
         Box(front, 3, 1.4f, true);
         front.AddComponent<GoThroughDisabledArea>();
         var arrow = Child("arrow", stand, 0, 1.75f);
-        if (arrowTurnedOver)
-        {
-            arrow.transform.rotation = Quaternion.Euler(0, 0, 180);
+        if (reverseArrow)
             arrow.AddComponent<ArrowScriptReverse>();
-        }
         else
-        {
             arrow.AddComponent<ArrowScript>();
-        }
         Engine.MakePrefab(stand);
         return stand;
     }

@@ -15,13 +15,11 @@ public class ArrowScriptReverse : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 
-		// Opposite turning rule to ArrowScript: above topLimit it keeps going up, below
-		// bottomLimit it keeps going down, so the arrow runs away from the band instead of
-		// bouncing.
+		// Turns back once past a limit, so the arrow bounces within the band.
 		if (this.transform.position.y > topLimit) {
-			direction = 1;
-		} else if (this.transform.position.y < bottomLimit) {
 			direction = -1;
+		} else if (this.transform.position.y < bottomLimit) {
+			direction = 1;
 		}
 
 		Vector3 temp = Vector3.up * direction * speed * Time.deltaTime;

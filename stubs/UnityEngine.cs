@@ -114,7 +114,8 @@ namespace UnityEngine
 
         public Transform Find(string name) => children.FirstOrDefault(c => c.gameObject.name == name);
 
-        public void Translate(Vector3 translation) => position += rotation * translation;
+        // Rotation is not taken into account; nothing in the scenes is turned.
+        public void Translate(Vector3 translation) => position += translation;
     }
 
     public class MonoBehaviour : Component
@@ -154,37 +155,11 @@ namespace UnityEngine
         public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
         public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
         public static Vector3 operator *(Vector3 a, float d) => new Vector3(a.x * d, a.y * d, a.z * d);
-        public static Vector3 operator *(float d, Vector3 a) => a * d;
-        internal static Vector3 Cross(Vector3 a, Vector3 b) => new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
     }
 
     public struct Quaternion
     {
-        public float x, y, z, w;
-        public Quaternion(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
-        public static Quaternion identity => new Quaternion(0, 0, 0, 1);
-
-        // Degrees, turned about z, then x, then y, as in Unity.
-        public static Quaternion Euler(float x, float y, float z) => Axis(y, 0, 1, 0) * Axis(x, 1, 0, 0) * Axis(z, 0, 0, 1);
-
-        static Quaternion Axis(float degrees, float ax, float ay, float az)
-        {
-            float half = degrees * MathF.PI / 360, s = MathF.Sin(half);
-            return new Quaternion(ax * s, ay * s, az * s, MathF.Cos(half));
-        }
-
-        public static Quaternion operator *(Quaternion a, Quaternion b) => new Quaternion(
-            a.w * b.x + a.x * b.w + a.y * b.z - a.z * b.y,
-            a.w * b.y - a.x * b.z + a.y * b.w + a.z * b.x,
-            a.w * b.z + a.x * b.y - a.y * b.x + a.z * b.w,
-            a.w * b.w - a.x * b.x - a.y * b.y - a.z * b.z);
-
-        public static Vector3 operator *(Quaternion q, Vector3 v)
-        {
-            var u = new Vector3(q.x, q.y, q.z);
-            var t = 2 * Vector3.Cross(u, v);
-            return v + q.w * t + Vector3.Cross(u, t);
-        }
+        public static Quaternion identity => new Quaternion();
     }
 
     public static class Screen

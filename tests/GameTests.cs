@@ -130,7 +130,7 @@ public class GameTests
     }
 
     [Fact]
-    public void TheArrowsBobWithinTheirBandTheTurnedOverOneToo()
+    public void TheArrowsBobWithinTheirBandTheReverseOneToo()
     {
         Play();
         var heights = new[] { new System.Collections.Generic.List<float>(), new System.Collections.Generic.List<float>() };
