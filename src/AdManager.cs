@@ -51,6 +51,9 @@ public class AdManager : MonoBehaviour
 		
 		string interstitialId = "YOUR_INTERSTITIAL_AD_UNIT_ID";
 
+		if (interstitial != null) {
+			interstitial.Destroy ();
+		}
 		interstitial = new InterstitialAd (interstitialId);
 
 		// Called when an ad request has successfully loaded.

@@ -1,5 +1,5 @@
 // Stand-in for the Google Mobile Ads plug-in (GoogleMobileAds.Api): ads load at once and play out
-// at once when shown; the banner writes what it does to the console.
+// at once when shown; the banner, and an interstitial when destroyed, write what they do to the console.
 using System;
 
 namespace GoogleMobileAds.Api
@@ -70,6 +70,7 @@ namespace GoogleMobileAds.Api
         public InterstitialAd(string adUnitId) { }
         public void LoadAd(AdRequest request) => Load();
         public void Show() => Play(() => { });
+        public void Destroy() => Console.WriteLine("Interstitial destroyed");
     }
 
     public class RewardBasedVideoAd : FullScreenAd
