@@ -238,9 +238,13 @@ public static class Example
         front.AddComponent<GoThroughDisabledArea>();
         var arrow = Child("arrow", stand, 0, 1.75f);
         if (reverseArrow)
+        {
             arrow.AddComponent<ArrowScriptReverse>();
+        }
         else
+        {
             arrow.AddComponent<ArrowScript>();
+        }
         Engine.MakePrefab(stand);
         return stand;
     }
