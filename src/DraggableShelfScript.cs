@@ -10,7 +10,7 @@ public class DraggableShelfScript : MonoBehaviour {
 	/// <summary>
 	/// Non-null only between press and release; Update makes it follow the pointer in that time.
 	/// </summary>
-	private GameObject paceholderProductInstance;
+	private GameObject placeholderProductInstance;
 
 	//Spawn point below which product can not be generated
 	private GameObject spawnPoint;
@@ -29,18 +29,18 @@ public class DraggableShelfScript : MonoBehaviour {
 	void Update () {
 
 		//If placeholder product instance is not null then place the product wherever the mouse is
-		if (paceholderProductInstance != null) {
+		if (placeholderProductInstance != null) {
 			
 
 			Vector3 position = Camera.main.ScreenToWorldPoint (Input.mousePosition);
-			paceholderProductInstance.transform.position = new Vector3 (position.x, position.y, 0);
+			placeholderProductInstance.transform.position = new Vector3 (position.x, position.y, 0);
 		}
 	}
     
 	//When mouse is down instantiate the placeholder product and remember where the down point was instantiated
 	public void OnMouseDown() {
 		startingPosition = Camera.main.ScreenToWorldPoint (Input.mousePosition);
-		paceholderProductInstance = Instantiate (placeholderProduct, startingPosition, Camera.main.transform.rotation);
+		placeholderProductInstance = Instantiate (placeholderProduct, startingPosition, Camera.main.transform.rotation);
 	}
 
 	//When the mouse is up
@@ -68,9 +68,9 @@ public class DraggableShelfScript : MonoBehaviour {
 			}
 
 
-			Destroy (paceholderProductInstance);
+			Destroy (placeholderProductInstance);
 		} else {
-			Destroy (paceholderProductInstance);
+			Destroy (placeholderProductInstance);
 		}
 	}
 
